@@ -60,6 +60,8 @@ public class Enemy : MonoBehaviour {
         distance = Vector3.Distance(target.position, _transform.position);
         if (distance < lookAtDistance) {
             isItAttacking = false;
+            lookAt();
+            move();
         }
 
         // attack runs every frame while the player is inside attackRange.
@@ -92,9 +94,9 @@ public class Enemy : MonoBehaviour {
     }
 
     public void makeDamage(float damage) {
-        health -= damage;
+        _health -= damage;
         // Reward and release both happen on the hit that brings health to 0 or below.
-        if (health <= 0) {
+        if (_health <= 0) {
             hero.RublCount += reward;
             enemyGenerator.releaseEnemy(this);
         }
