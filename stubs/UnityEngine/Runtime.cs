@@ -59,8 +59,7 @@ namespace UnityEngine {
     }
 
     public enum CursorMode {
-        Auto,
-        ForceSoftware
+        Auto
     }
 
     public static class Cursor {
@@ -86,7 +85,6 @@ namespace UnityEngine {
 
     // An orthographic camera looking down the z axis; its size is half the view's height.
     public class Camera : Component {
-        public bool orthographic = true;
         public float orthographicSize = 5;
 
         public static Camera main =>
