@@ -74,8 +74,8 @@ public class Commands {
                     Say("unknown command " + w[0]);
                     break;
             }
-        } catch (Exception e) when (e is IndexOutOfRangeException || e is ArgumentException || e is FormatException || e is OverflowException) {
-            Say("cannot read: " + line);
+        } catch (Exception e) {
+            Say("cannot do: " + line + " (" + e.GetBaseException().Message + ")");
         }
     }
 
