@@ -35,7 +35,7 @@ public class CarController : MonoBehaviour {
         Vector3 screenPoint = Camera.main.WorldToScreenPoint(transform.position);
         
         // Определяем угол, на который нам нужно повернуть объект (объект смотрит вверх, а не вправо)
-        float angle = Mathf.Atan2(rigidbody2D.velocity.x, rigidbody2D.velocity.y * -1) * Mathf.Rad2Deg;
+        float angle = Mathf.Atan2(rigidbody2D.velocity.x * -1, rigidbody2D.velocity.y) * Mathf.Rad2Deg;
 
         // Поворачиваем объект на нужный угол
         transform.rotation = Quaternion.Euler(new Vector3(0, 0, angle));

@@ -118,14 +118,14 @@ public class EnemyGenerator : MonoBehaviour
 			Node node = Pathfinder2D.Instance.FindClosestNode(new Vector3(x, y));
 			
 			if ((node!=null) && (!node.walkable)) {
-				generateEnemy ();
+				TrashMan.despawn (enemy.gameObject);
 				return;
 			}
 			
 			enemy.initPosition (new float[2]{x, y });
 			
 			availableEnemies.Add(enemy);
-			// Set only after a successful placement, so a rejected spot retries in the same frame.
+			// Set only after a successful placement, so a rejected spot retries on the next frame.
 			lastGenerateTime = (Time.time*1000);
 		}
 	}

@@ -140,7 +140,7 @@ public class HeroController : MonoBehaviour {
 			// Velocity is only set while a key is held, so the body keeps its last velocity
 			// otherwise.
 			if (dir.magnitude>0.001) {
-				Vector3.Normalize(dir);
+				dir = Vector3.Normalize(dir);
 				dir = dir * speed;			
 				rigidbody2D.velocity = dir;
 			}
@@ -175,12 +175,12 @@ public class HeroController : MonoBehaviour {
 				} 
 				
 				if (dir.magnitude>0.001) {
-					Vector3.Normalize(dir);
+					dir = Vector3.Normalize(dir);
 					dir = dir * speed;			
 					rigidbody2D.velocity = dir;
 				}
 				
-				var angle = Mathf.Atan2(rigidbody2D.velocity.x, rigidbody2D.velocity.y * -1) * Mathf.Rad2Deg;
+				var angle = Mathf.Atan2(rigidbody2D.velocity.x * -1, rigidbody2D.velocity.y) * Mathf.Rad2Deg;
 				transform.rotation = Quaternion.Euler(new Vector3(0, 0, angle));
 				
 				Vector3 mouse = Input.mousePosition;

@@ -34,6 +34,10 @@ public class JobTests {
         Near(-4.5f + Hero.WalkSpeed, Hero.transform.position.x);
         Vector3 toPointer = new Vector3(0, 1000) - Hero.transform.position;
         Facing(Mathf.Atan2(toPointer.y, toPointer.x)*Mathf.Rad2Deg + 90, Hero.transform.rotation.eulerAngles.z);
+        Vector3 from = Hero.transform.position;
+        Hold("W");
+        Run(50);
+        Near(Hero.WalkSpeed, Vector3.Distance(from, Hero.transform.position));
     }
 
     [Fact]
@@ -249,7 +253,7 @@ public class JobTests {
         Hold("D");
         Run(50);
         Near(GameSettings.Instance.GlobalMapSpawnPosition + new Vector3(3, 0), car.position);
-        Facing(90, car.rotation.eulerAngles.z);
+        Facing(-90, car.rotation.eulerAngles.z);
     }
 
     [Fact]

@@ -38,13 +38,17 @@ public class RuleTests {
         Find("EnemyGenerator").GetComponent<EnemyGenerator>().generateTime = 0;
         Vector3 bank = Find("Bank 1").transform.position;
         HeroAt(bank - new Vector3(0, 13.333f/1.5f));
-        Run(60);
+        Run(120);
+        Assert.Equal(40, Enemies.Count);
         Enemy[] ring = Enemies.Where(e => Mathf.Abs(Vector3.Distance(e.transform.position, Hero.transform.position) - 13.333f/1.5f) < 0.05f).ToArray();
         Assert.Equal(40, ring.Length);
         Assert.All(ring, e => Assert.True(Pathfinder2D.Instance.FindClosestNode(e.transform.position).walkable));
         HeroAt(Hero.transform.position + new Vector3(40, 0));
         Run(1);
         Assert.All(ring, e => Assert.False(e.gameObject.activeSelf));
+        Pathfinder2D.Instance.Map.ForEach(node => node.walkable = false);
+        Run(5);
+        Assert.Empty(Enemies);
     }
 
     static void EnterTheParkedCar() {
