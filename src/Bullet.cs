@@ -41,8 +41,8 @@ public class Bullet : MonoBehaviour {
 
         // Зная, какой угол нам задан, и зная максимальную скорость пули
         // определяем координаты X и Y конца вектора
-        vel.x = Mathf.Cos((angle)*0.017453292f)*speed;
-        vel.y = Mathf.Sin((angle)*0.017453292f)*speed;
+        vel.x = Mathf.Cos(angle*Mathf.Deg2Rad)*speed;
+        vel.y = Mathf.Sin(angle*Mathf.Deg2Rad)*speed;
         Vector3.Normalize(vel);
 
         //Теперь нам известна скорость полёта. передадим её в компонент Rigidbody2D

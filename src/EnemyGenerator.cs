@@ -109,8 +109,8 @@ public class EnemyGenerator : MonoBehaviour
 			
 			Vector3 center = target.position;
 			
-			float dy = r * Mathf.Cos (angle * ((float)Mathf.PI / (float)180.0));
-			float dx = r * Mathf.Sin (angle * ((float)Mathf.PI / (float)180.0));
+			float dy = r * Mathf.Cos (angle * Mathf.Deg2Rad);
+			float dx = r * Mathf.Sin (angle * Mathf.Deg2Rad);
 			
 			var x = center.x + dx;
 			var y = center.y + dy;

@@ -52,7 +52,7 @@ public class Gun {
 		
 		// Ticks once per round across the whole reload: pistol 2 s over 7 rounds is about 0.29 s
 		// per round.
-		rechargeWeaponTimer = new Timer ((float)weaponTimeRecharge / (float) ammoCount, ammoCount);
+		rechargeWeaponTimer = new Timer ((float)weaponTimeRecharge / ammoCount, ammoCount);
 		rechargeWeaponTimer.Complete += delegate(eDriven.Core.Events.Event e) {
 			isRecharge = false;
 			currentBulletCount = ammoCount;     
