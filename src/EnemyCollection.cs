@@ -1,5 +1,4 @@
 using UnityEngine;
-using Object = UnityEngine.Object;
 
 /// <summary>
 /// Holds no logic of its own, since its Start and Update are empty.
