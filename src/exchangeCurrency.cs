@@ -53,15 +53,15 @@ public class exchangeCurrency : MonoBehaviour {
 				GameSettings.Instance.dollarsInBankomat -= GameSettings.Instance.dollarsForSecond;
 			}
 			
-			this.changeTextSize();
+			this.changeTextColor();
 		} else {					
-			// Black marks an empty machine; green, in changeTextSize, marks one that still has
+			// Black marks an empty machine; green, in changeTextColor, marks one that still has
 			// stock.
 			dollarCount.color = Color.black;
 		}
 	}
 	
-	void changeTextSize() {
+	void changeTextColor() {
 		dollarCount.color = Color.green;
 	}
 	
